@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using AutoMapper;
+using CloudAnalyzer.Models;
+using CloudAnalyzer.Models.Models;
+using Zalvetor.Logger;
+using EvraTro.DataSource.FacebookDS.DataObjects;
+using EvraTro.DataSources.Mapper.Infrastructure;
+using EvraTro.SDK.DTO;
+using EvraTro.SDK.Enums;
+using System.IO;
+using DataSources.Common.Mappings;
+using EvraTro.DataSource.FacebookDS.Properties;
+
+namespace EvraTro.DataSource.FacebookDS
+{
+    public partial class FacebookMapperProfile : Profile
+    {
+        public FacebookMapperProfile()
+        {
+            // A place with no GeoPoint yields null latitude and longitude rather than failing.
+            this.CreateMap<Place, CaCoordinate>()
+                .ForMember(d => d.Latitude, opt => opt.MapFrom(src => src.GeoPoint?.Latitude))
+                .ForMember(d => d.Longitude, opt => opt.MapFrom((src, dest) => src.GeoPoint?.Longitude))
+                .ForMember(d => d.Description, opt => opt.Ignore());
+
+            // Each liker becomes a reaction of type Like; the member itself is mapped again as the
+            // Liker through the participant map below.
+            this.CreateMap<TranslatedMember, CaSocialReaction>()
+                .ForMember(d => d.ReactionType, opt => opt.MapFrom(src => CaReactionType.Like))
+                .ForMember(d => d.Liker, opt => opt.MapFrom(src => src))
+                .ForMember(d => d.Content, opt => opt.Ignore());
+
+            this.CreateMap<TranslatedMember, CaParticipant>()
+                .ForMember(d => d.Id, opt => opt.MapFrom(src => src.Id))
+                .ForMember(d => d.Name, opt => opt.MapFrom(src => src.Name))
+                .ForMember(d => d.IsOwner, opt => opt.MapFrom(src => src.IsOwner))
+                .ForMember(d => d.Email, opt => opt.Ignore());
+
+            // Photo name falls back to the resource text plus id when there is no caption; for id
+            // 42 it becomes that text followed by " 42". The big image source is preferred over
+            // the small one for ContentUrl.
+            this.CreateMap<Photo, CaSocialFile>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(p => p.Id))
+                .ForMember(e => e.Created, cfg => cfg.MapFrom(p => p.Created))
+                .ForMember(e => e.Modified, cfg => cfg.MapFrom(p => p.Modified))
+                .ForMember(e => e.Name, cfg => cfg.MapFrom((p, d) => p.Caption ?? Resources.UploadedImageId + " " + p.Id))
+                .ForMember(e => e.Location, cfg => cfg.MapFrom(p => p.Place))
+                .ForMember(e => e.FileType, cfg => cfg.MapFrom(p => FileTypes.Image))
+                .ForMember(e => e.File, cfg => cfg.MapFrom(p => p.File))
+                .ForMember(e => e.ContentUrl, cfg => cfg.MapFrom(p => p.ImageSourceBig ?? p.ImageSourceSmall))
+                .ForMember(e => e.Posts, cfg => cfg.MapFrom(p => p.Comments))
+                .ForMember(e => e.Reactions, cfg => cfg.MapFrom(p => p.Likes))
+                .ForMember(e => e.Publisher, cfg => cfg.MapFrom(p => p.Owner))
+                .AfterMap((src, dest) =>
+                {
+                    // SavedAs is set by the File mapping above; when no media was saved it is null
+                    // and GetFileName(null) returns null, so the name built from the caption or id
+                    // is kept.
+                    var fileName = Path.GetFileName(dest.SavedAs?.LocalPath);
+                    if (fileName != null)
+                    {
+                        // Once a saved file exists its real file name is used, so the display name
+                        // is cleared rather than kept beside it; the caption fallback only shows
+                        // for media never saved.
+                        dest.Name = string.Empty;
+                        dest.SavedAs.FileName = fileName;
+                    }
+                })
+                .ForMember(e => e.Description, opt => opt.Ignore());
+
+            // Video name falls back to the resource text plus id when there is no title, with
+            // created and modified read from CreatedTime and UpdatedTime.
+            this.CreateMap<Video, CaSocialFile>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(p => p.Id))
+                .ForMember(e => e.Created, cfg => cfg.MapFrom(p => p.CreatedTime))
+                .ForMember(e => e.Modified, cfg => cfg.MapFrom(p => p.UpdatedTime))
+                .ForMember(e => e.Name, cfg => cfg.MapFrom((p, d) => p.Title ?? Resources.UploadedVideoId + " " + p.Id))
+                .ForMember(e => e.Location, cfg => cfg.MapFrom(p => p.Place))
+                .ForMember(e => e.FileType, cfg => cfg.MapFrom(p => FileTypes.Video))
+                .ForMember(e => e.File, cfg => cfg.MapFrom(p => p.File))
+                .ForMember(e => e.ContentUrl, cfg => cfg.MapFrom(p => p.Url))
+                .ForMember(e => e.Posts, cfg => cfg.MapFrom(p => p.Comments))
+                .ForMember(e => e.Reactions, cfg => cfg.MapFrom(p => p.Likes))
+                .ForMember(e => e.Publisher, cfg => cfg.MapFrom(p => p.Owner))
+                .AfterMap((src, dest) =>
+                {
+                    // Same rule as for photos: a null SavedAs or LocalPath leaves the title or id
+                    // name in place.
+                    var fileName = Path.GetFileName(dest.SavedAs?.LocalPath);
+
+                    if (fileName != null)
+                    {
+                        // The display name is cleared only when a saved file name replaces it.
+                        dest.Name = string.Empty;
+                        dest.SavedAs.FileName = fileName;
+                    }
+                })
+
+                .ForMember(e => e.Description, opt => opt.Ignore());
+
+            this.CreateMap<Activity, CaActivity>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(a => a.Identifier))
+                .ForMember(e => e.Title, cfg => cfg.MapFrom(a => a.Title))
+                .ForMember(e => e.Description, cfg => cfg.MapFrom(a => a.Description))
+                .ForMember(e => e.Date, cfg => cfg.MapFrom(a => a.Date))
+                .ForMember(e => e.ActivityType, opt => opt.Ignore());
+
+            // One Activity type feeds activity, post and search history maps; which one is used
+            // depends on the destination type requested, and posts are always typed as Post.
+            this.CreateMap<Activity, CaPost>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(a => a.Identifier))
+                .ForMember(e => e.Title, cfg => cfg.MapFrom(a => a.Title))
+                .ForMember(e => e.Date, cfg => cfg.MapFrom(a => a.Date))
+                .ForMember(e => e.SocialActivityType, cfg => cfg.MapFrom(a => CaActivityType.Post))
+                .ForMember(e => e.ActivityType, opt => opt.Ignore());
+
+            this.CreateMap<Activity, CaSearchHistory>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(a => a.Identifier))
+                .ForMember(e => e.Description, cfg => cfg.MapFrom(a => a.Description))
+                .ForMember(e => e.Date, cfg => cfg.MapFrom(a => a.Date))
+                .ForMember(e => e.ActivityType, opt => opt.Ignore());
+
+            // First name joins first and middle names with a space, so a missing middle name
+            // leaves a trailing space, as in "Ann ".
+            this.CreateMap<FacebookFriend, CaContact>()
+
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(c => c.Id))
+                .ForMember(e => e.FirstName, cfg => cfg.MapFrom(c => string.Format("{0} {1}", c.FriendFirstName, c.FriendMiddleName)))
+                .ForMember(e => e.LastName, cfg => cfg.MapFrom(c => c.FriendLastName))
+                .ForMember(e => e.Description, cfg => cfg.MapFrom(c => c.FriendDescription))
+                .ForMember(e => e.Gender, cfg => cfg.MapFrom(c => c.FriendGender))
+                .ForMember(e => e.Emails, cfg => cfg.MapFrom(c => c.FriendEmail))
+                .ForMember(e => e.Addresses, cfg => cfg.MapFrom<IntermediateMappingResolver<FacebookFriend, CaContact, FacebookFriend, CaAddress, IEnumerable<CaAddress>>, FacebookFriend>(src => src))
+                .ForMember(e => e.Relation, cfg => cfg.MapFrom(dest => CaRelation.Friend))
+                .ForMember(e => e.ProfilePictures, cfg => cfg.MapFrom<IntermediateMappingResolver<FacebookFriend, CaContact, FacebookFriend, CaFileInfo, IEnumerable<CaFileInfo>>, FacebookFriend>(src => src))
+                .ForMember(e => e.ActivityType, opt => opt.Ignore());
+
+            // A friend with no FriendLocation gives an address whose fields are all null.
+            this.CreateMap<FacebookFriend, CaAddress>()
+                .ForMember(e => e.City, cfg => cfg.MapFrom((src, dest) => src.FriendLocation?.City))
+                .ForMember(e => e.Country, cfg => cfg.MapFrom((src, dest) => src.FriendLocation?.Country))
+                .ForMember(e => e.Street, cfg => cfg.MapFrom((src, dest) => src.FriendLocation?.Street))
+                .ForMember(e => e.Title, cfg => cfg.MapFrom((src, dest) => src.FriendLocation?.Name))
+                .ForMember(e => e.AddressType, opt => opt.Ignore());
+
+            // A friend's profile picture is always typed as an image, taken from ImageFile.
+            this.CreateMap<FacebookFriend, CaFileInfo>()
+                .ForMember(e => e.FileType, cfg => cfg.MapFrom(src => FileTypes.Image))
+                .ForMember(e => e.File, cfg => cfg.MapFrom(c => c.ImageFile))
+                .ForMember(e => e.Steganography, opt => opt.Ignore());
+
+        }
+    }
+}
