@@ -8,13 +8,11 @@ using System.Threading;
 using AutoMapper;
 using Zalvetor.Logger;
 using CloudAnalyzer.Common.Mapper;
-using CloudAnalyzer.Common.Mapper.Extensions;
 using CloudAnalyzer.Models;
 using EvraTro.DataSource.FacebookAuth;
 using EvraTro.DataSource.FacebookDS.DataObjects;
 using EvraTro.DataSource.FacebookDS.Helpers;
 using EvraTro.DataSource.FacebookDS.Properties;
-using EvraTro.DataSource.SdkCommon.Constants;
 using EvraTro.DataSource.SdkCommon.Helpers;
 using EvraTro.SDK.DTO;
 using EvraTro.SDK.Enums;
@@ -281,7 +279,7 @@ namespace EvraTro.DataSource.FacebookDS
                     // Returns null when no stream is returned; FileTypes.None means the type is
                     // derived from the extension.
                     return fileStream == null ? null : this._serverProcessor.OnAddFiles(uri, ext, type != FileTypes.None ? type :
-                        ExtensionHelper.GetFileTypes(ext), fileStream, null, null);
+                        ExtensionHelper.GetFileTypes(ext), fileStream, fileName, null);
                 }
             }
             catch (Exception ex)

@@ -147,7 +147,7 @@ namespace EvraTro.DataSource.FacebookDS
                 ContentType = ElementContentType.Event,
                 Description = e.Description,
                 Subject = e.Name,
-                Files = new List<FileDto> { new FileDto { Id = e.BigPicture.Id, Name = e.BigPicture.Url, AddFileResult = new AddFileResult() { LocalPath = e.BigPicture.Url } } },
+                Files = e.BigPicture == null ? new List<FileDto>() : new List<FileDto> { new FileDto { Id = e.BigPicture.Id, Name = e.BigPicture.Url, AddFileResult = new AddFileResult() { LocalPath = e.BigPicture.Url } } },
                 OriginalId = e.Id
             };
             // Attending entries are added with no duplicate check. A repeated id within that list

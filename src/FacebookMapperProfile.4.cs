@@ -8,7 +8,6 @@ using EvraTro.DataSources.Mapper.Infrastructure;
 using EvraTro.SDK.DTO;
 using EvraTro.SDK.Enums;
 using System.IO;
-using DataSources.Common.Mappings;
 using EvraTro.DataSource.FacebookDS.Properties;
 
 namespace EvraTro.DataSource.FacebookDS
@@ -19,7 +18,7 @@ namespace EvraTro.DataSource.FacebookDS
         {
             // A place with no GeoPoint yields null latitude and longitude rather than failing.
             this.CreateMap<Place, CaCoordinate>()
-                .ForMember(d => d.Latitude, opt => opt.MapFrom(src => src.GeoPoint?.Latitude))
+                .ForMember(d => d.Latitude, opt => opt.MapFrom((src, dest) => src.GeoPoint?.Latitude))
                 .ForMember(d => d.Longitude, opt => opt.MapFrom((src, dest) => src.GeoPoint?.Longitude))
                 .ForMember(d => d.Description, opt => opt.Ignore());
 

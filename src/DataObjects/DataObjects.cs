@@ -72,8 +72,8 @@ namespace EvraTro.DataSource.FacebookDS.DataObjects
         /// </summary>
         public FacebookEvent()
         {
-            // An event read with no reply status keeps NoReply.
-            RsvpStatus = ReplyStatusType.NoReply;
+            // An event read with no reply status keeps Noreply.
+            RsvpStatus = ReplyStatusType.Noreply;
             Description = string.Empty;
             TimeZone = string.Empty;
             Name = string.Empty;
