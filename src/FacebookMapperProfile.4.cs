@@ -148,6 +148,45 @@ namespace EvraTro.DataSource.FacebookDS
                 .ForMember(e => e.File, cfg => cfg.MapFrom(c => c.ImageFile))
                 .ForMember(e => e.Steganography, opt => opt.Ignore());
 
+            // Comments of photos and videos become their posts; a comment's one attachment is its
+            // file.
+            this.CreateMap<Comment, CaPost>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(c => c.Id))
+                .ForMember(e => e.Text, cfg => cfg.MapFrom(c => c.Message))
+                .ForMember(e => e.Date, cfg => cfg.MapFrom(c => c.CreatedTime))
+                .ForMember(e => e.Author, cfg => cfg.MapFrom(c => c.From))
+                .ForMember(e => e.TaggedUsers, cfg => cfg.MapFrom(c => c.Tagged))
+                .ForMember(e => e.SocialReactions, cfg => cfg.MapFrom(c => c.Likes))
+                .ForMember(e => e.Files, cfg => cfg.MapFrom(c => c.Attachment == null ? new FbAttachment[0] : new[] { c.Attachment }));
+
+            // The participants are mapped first: the message and call resolvers look their authors
+            // and senders up among them.
+            this.CreateMap<FacebookThread, CaConversation>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(t => t.Id))
+                .ForMember(e => e.Participants, cfg => { cfg.SetMappingOrder(0); cfg.MapFrom<CustomParticipantsResolver>(); })
+                .ForMember(e => e.Messages, cfg => { cfg.SetMappingOrder(1); cfg.MapFrom<MessageToCaMessageResolver>(); })
+                .ForMember(e => e.Calls, cfg => { cfg.SetMappingOrder(1); cfg.MapFrom<CallToCaCallResolver>(); });
+
+            this.CreateMap<FacebookMessage, CaMessage>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(m => m.Id))
+                .ForMember(e => e.Text, cfg => cfg.MapFrom<MapTextMessage>())
+                .ForMember(e => e.CreateTime, cfg => cfg.MapFrom(m => m.Date))
+                .ForMember(e => e.Files, cfg => cfg.MapFrom(m => m.Attachments));
+
+            // A call takes its id from its notice; the call resolver sets the rest.
+            this.CreateMap<FacebookMessage, CaCall>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(m => m.Id));
+
+            this.CreateMap<FbAttachment, CaFileInfo>()
+                .ForMember(e => e.Identifier, cfg => cfg.MapFrom(a => a.Id))
+                .ForMember(e => e.FileType, cfg => cfg.MapFrom<ItemTypeToCaFileTypeResolver>())
+                .ForMember(e => e.File, cfg => cfg.MapFrom(a => a.AddFileResult));
+
+            this.CreateMap<GeoDataDto, CaLocation>()
+                .ForMember(e => e.LocationDescription, cfg => cfg.MapFrom(g => g.Address))
+                .ForMember(e => e.Coordinate, cfg => cfg.MapFrom(g => g.GeoPoint));
+
+            this.CreateMap<GeoPoint, CaCoordinate>();
         }
     }
 }
