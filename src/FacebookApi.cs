@@ -93,7 +93,7 @@ namespace EvraTro.DataSource.FacebookDS
                 Date = (DateTimeOffset?)o["created_time"],
                 From = from,
                 FromName = from?.Name,
-                FromId = long.TryParse(from?.Id, out var fromId) ? fromId : 0
+                FromId = NumericId(from)
             };
         }
 
@@ -114,7 +114,7 @@ namespace EvraTro.DataSource.FacebookDS
                 Height = (int?)images.FirstOrDefault()?["height"],
                 Owner = from,
                 OwnerName = from?.Name,
-                OwnerId = long.TryParse(from?.Id, out var ownerId) ? ownerId : 0
+                OwnerId = NumericId(from)
             };
         }
 
@@ -130,7 +130,7 @@ namespace EvraTro.DataSource.FacebookDS
                 UpdatedTime = (DateTimeOffset?)o["updated_time"],
                 Owner = from,
                 OwnerName = from?.Name,
-                OwnerId = long.TryParse(from?.Id, out var ownerId) ? ownerId : 0
+                OwnerId = NumericId(from)
             };
         }
 
@@ -146,6 +146,8 @@ namespace EvraTro.DataSource.FacebookDS
 
         private static TranslatedMember ReadMember(JToken from) =>
             from == null ? null : new TranslatedMember { Id = (string)from["id"], Name = (string)from["name"] };
+
+        private static long NumericId(TranslatedMember member) => long.TryParse(member?.Id, out var id) ? id : 0;
 
         /// <summary>
         /// A Graph place: its name, and the address and coordinates under "location".

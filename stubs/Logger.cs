@@ -39,7 +39,7 @@ namespace Zalvetor.Logger
     /// <summary>The process-wide logger for code that has none handed to it.</summary>
     public static class LoggerService
     {
-        public static ILogger Logger { get; set; } = new TextLogger(Console.Error);
+        private static readonly ILogger Logger = new TextLogger(Console.Error);
 
         public static void WriteInfo(string format, params object[] args) => Logger.WriteInfo(format, args);
     }

@@ -129,7 +129,7 @@ namespace FacebookDS.Tests
         [Fact]
         public void PhotoWithCommentAndLikeMapsToSocialFile()
         {
-            var photo = new Photo { Id = "500", Caption = "Sunset", Place = new Place { GeoPoint = new GeoPoint { Latitude = 32.8, Longitude = 34.99 } } };
+            var photo = new Photo { Id = "500", Caption = null, Place = new Place { GeoPoint = new GeoPoint { Latitude = 32.8, Longitude = 34.99 } } };
             photo.Comments.Add(new Comment { Id = "500_1", Message = "Lovely", From = Member(Other) });
             photo.Likes.Add(Member("100003"));
 
@@ -137,7 +137,7 @@ namespace FacebookDS.Tests
             photo.File = new AddFileResult { LocalPath = "/saved/500_n.jpg" };
             var saved = _mapper.Map<CaSocialFile>(photo);
 
-            Assert.Equal("Sunset", unsaved.Name);
+            Assert.Equal("Uploaded image 500", unsaved.Name);
             Assert.Equal(34.99, unsaved.Location.Longitude);
             var post = Assert.Single(unsaved.Posts);
             Assert.Equal(("500_1", "Lovely", Other), (post.Identifier, post.Text, post.Author.Id));

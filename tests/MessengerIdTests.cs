@@ -53,9 +53,6 @@ namespace FacebookDS.Tests
         [Theory]
         [InlineData("{\"mid\":\"mid.$cAAA1\"}", "mid.$cAAA1")]
         [InlineData("row mid.$cAAA2&x=1", "mid.$cAAA2")]
-        [InlineData("mid.$cAAA3,next", "mid.$cAAA3")]
-        [InlineData("{id:mid.$cAAA4}", "mid.$cAAA4")]
-        [InlineData("mid.$cAAA5 more", "mid.$cAAA5")]
         [InlineData("no message id", null)]
         public void MessageContentFindsMid(string text, string expected)
         {

@@ -21,7 +21,7 @@ namespace EvraTro.DataSource.FacebookAuth
     public class FacebookStandIn
     {
         private const string GraphUrl = "https://graph.facebook.com/";
-        public const int FeedPageSize = 2;
+        private const int FeedPageSize = 2;
 
         private readonly JObject _snapshot;
 
