@@ -662,7 +662,7 @@ namespace EvraTro.DataSource.FacebookDS
                 {
                     IsInReplyTo = true,
                     ParentId = parent.Id,
-                    ParentOriginalId = parent.Id
+                    ParentOriginalId = parent.OriginalId
                 },
                 CreateTime = message.Date,
                 AddFileResult = file,

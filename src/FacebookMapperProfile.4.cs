@@ -53,15 +53,13 @@ namespace EvraTro.DataSource.FacebookDS
                 .AfterMap((src, dest) =>
                 {
                     // SavedAs is set by the File mapping above; when no media was saved it is null
-                    // and GetFileName(null) returns null, so the name built from the caption or id
-                    // is kept.
+                    // and GetFileName(null) returns null. The name built from the caption or id is
+                    // kept either way.
                     var fileName = Path.GetFileName(dest.SavedAs?.LocalPath);
                     if (fileName != null)
                     {
-                        // Once a saved file exists its real file name is used, so the display name
-                        // is cleared rather than kept beside it; the caption fallback only shows
-                        // for media never saved.
-                        dest.Name = string.Empty;
+                        // Once a saved file exists its real file name is set beside the display
+                        // name.
                         dest.SavedAs.FileName = fileName;
                     }
                 })
@@ -83,14 +81,12 @@ namespace EvraTro.DataSource.FacebookDS
                 .ForMember(e => e.Publisher, cfg => cfg.MapFrom(p => p.Owner))
                 .AfterMap((src, dest) =>
                 {
-                    // Same rule as for photos: a null SavedAs or LocalPath leaves the title or id
-                    // name in place.
+                    // Same rule as for photos: the title or id name stays in place, and a saved
+                    // file also gets its file name.
                     var fileName = Path.GetFileName(dest.SavedAs?.LocalPath);
 
                     if (fileName != null)
                     {
-                        // The display name is cleared only when a saved file name replaces it.
-                        dest.Name = string.Empty;
                         dest.SavedAs.FileName = fileName;
                     }
                 })

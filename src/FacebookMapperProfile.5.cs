@@ -22,13 +22,13 @@ namespace EvraTro.DataSource.FacebookDS
     {
         public string Resolve(FacebookMessage source, CaMessage destination, string destMember, ResolutionContext context)
         {
-            // The body is followed directly by the attachment title, with no separator. The title
-            // and description each end in "\r", so a body "hi" and title "T" give "hiT\r".
+            // The body is separated from the attachment title or description by "\r". The title
+            // and description each end in "\r", so a body "hi" and title "T" give "hi\rT\r".
             var messageText = "";
 
             if (!string.IsNullOrEmpty(source.Body))
             {
-                messageText += source.Body;
+                messageText += source.Body + (string.IsNullOrEmpty(source.ExtensibleAttachment?.Title + source.ExtensibleAttachment?.Description) ? "" : "\r");
             }
 
             if (source.ExtensibleAttachment != null)
@@ -153,9 +153,9 @@ namespace EvraTro.DataSource.FacebookDS
                     }
 
                     // This check comes after the video check, so a body containing both "video"
-                    // and "call" ends up as MediaType.Call. A body with neither word keeps the
+                    // and "call" stays MediaType.Video. A body with neither word keeps the
                     // current value.
-                    if (message.Body.ToLower().Contains("call"))
+                    else if (message.Body.ToLower().Contains("call"))
                     {
                         mediaType = MediaType.Call;
                     }

@@ -181,12 +181,11 @@ namespace EvraTro.DataSource.FacebookDS
                                 .AfterMap((s, d) => d.Size = ProfilePhotoPersonalSize(s.pImages))
                                 .ForAllOtherMembers(d => d.Ignore());
 
-            // Description repeats title rather than using description. A blank title leaves both
-            // Title and Description null.
+            // A blank title leaves Title null, and a blank description leaves Description null.
             CreateMap<Activity, CaActivity>()
                 .ForMember(dest => dest.Identifier, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.id) ? p.id : null))
                 .ForMember(dest => dest.Title, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.title) ? p.title : null))
-                .ForMember(dest => dest.Description, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.title) ? p.title : null))
+                .ForMember(dest => dest.Description, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.description) ? p.description : null))
                 .ForMember(dest => dest.DateTime, s => s.MapFrom(p => p.start_time))
                 .ForAllOtherMembers(d => d.Ignore());
 
@@ -222,14 +221,13 @@ namespace EvraTro.DataSource.FacebookDS
                             .ForMember(dest => dest.Description, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.bio) ? p.bio : null))
                             .ForMember(dest => dest.Gender, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.gender) ? p.gender : null))
                             .ForMember(dest => dest.Emails, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.email) ? new[] { p.email } : null))
-                            .ForMember(dest => dest.Addresses, s => s.MapFrom(p => p.location))
+                            .ForMember(dest => dest.Addresses, s => s.MapFrom(p => p.location != null ? new[] { p } : null))
                             .ForMember(dest => dest.Relation, s => s.MapFrom(p => GetType(p.relationship_status)))
                             .ForMember(dest => dest.Images, s => s.MapFrom(p => GetImageFriend(p)))
                             .ForAllOtherMembers(d => d.Ignore());
 
             // Like the Place map, this reads p.location.* directly. It is reached from
-            // CaContact.Addresses, which maps p.location as a single source into a collection
-            // destination.
+            // CaContact.Addresses, which maps a friend with a location as a one-element array.
             CreateMap<FacebookFriend, CaAddress>()
               .ForMember(dest => dest.City, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.location.city) ? p.location.city : null))
               .ForMember(dest => dest.Country, s => s.MapFrom(p => !string.IsNullOrWhiteSpace(p.location.country) ? p.location.country : null))

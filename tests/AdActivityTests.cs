@@ -17,7 +17,7 @@ namespace FacebookDS.Tests
             var second = Page(first.NextCursor);
             var last = Page(second.NextCursor);
 
-            Assert.Equal(("story2", null), (first.NextCursor, first.AdLink));
+            Assert.Equal(("story2+/=", null), (first.NextCursor, first.AdLink));
             Assert.Equal(("story4", "http://www.facebook.com/1003"), (second.NextCursor, second.AdLink));
             Assert.Equal((null, null), (last.NextCursor, last.AdLink));
         }
@@ -31,9 +31,11 @@ namespace FacebookDS.Tests
                 "{\"top_level_post_id\":\"1\",\"end_cursor\":[\"c1\"]},{\"end_cursor\":[\"c2\"]},{\"end_cursor\":[\"c1\"]}," +
                 "{\"is_sponsored\":true,\"top_level_post_id\":\"11\"},{\"is_sponsored\":true,\"top_level_post_id\":\"22\"}");
             var withoutCursor = activity.Extract("{\"is_sponsored\":true,\"top_level_post_id\":\"11\"}");
+            var withoutPostId = activity.Extract("{\"top_level_post_id\":\"1\",\"end_cursor\":[\"c1\"]},{\"is_sponsored\":true}");
 
             Assert.Equal(("c1", "http://www.facebook.com/11"), (result.NextCursor, result.AdLink));
             Assert.Equal((null, null), (withoutCursor.NextCursor, withoutCursor.AdLink));
+            Assert.Equal(("c1", null), (withoutPostId.NextCursor, withoutPostId.AdLink));
         }
     }
 }

@@ -67,7 +67,7 @@ namespace FacebookDS.Tests
         public void TwoPersonCallIsMissedFromTheOwnerAndRejectedFromTheOther()
         {
             var calls = MapThread(new[] { Owner, Other },
-                new[] { Notice(Owner, "You missed a call"), Notice(Other, "Missed video chat", 5), Notice(Other, "The call ended", 9) },
+                new[] { Notice(Owner, "You missed a call"), Notice(Other, "Missed video call", 5), Notice(Other, "The call ended", 9) },
                 CategoryType.Calls).Calls.ToList();
 
             Assert.Equal(new[] { CallType.Missed, CallType.Rejected, CallType.Outgoing }, calls.Select(c => c.Type).ToArray());
@@ -120,7 +120,7 @@ namespace FacebookDS.Tests
             var conversation = MapThread(new[] { Owner, "abc" }, new[] { text, Notice(Owner, "You missed a call") }, CategoryType.Message);
 
             var message = Assert.Single(conversation.Messages);
-            Assert.Equal(("m1", "hiT\r", "abc"), (message.Identifier, message.Text, message.Author.Identifier));
+            Assert.Equal(("m1", "hi\rT\r", "abc"), (message.Identifier, message.Text, message.Author.Identifier));
             Assert.Equal(FileTypes.Video, Assert.Single(message.Files).FileType);
             Assert.Empty(conversation.Calls);
             Assert.True(conversation.Participants.Single(p => p.Identifier == Owner).IsOwner);
@@ -143,8 +143,9 @@ namespace FacebookDS.Tests
             Assert.Equal(("500_1", "Lovely", Other), (post.Identifier, post.Text, post.Author.Id));
             var reaction = Assert.Single(unsaved.Reactions);
             Assert.Equal((CaReactionType.Like, "100003"), (reaction.ReactionType, reaction.Liker.Id));
-            Assert.Equal(string.Empty, saved.Name);
-            Assert.Equal("500_n.jpg", saved.SavedAs.FileName);
+            Assert.Equal(("Uploaded image 500", "500_n.jpg"), (saved.Name, saved.SavedAs.FileName));
+            var video = new Video { Id = "600", Title = "Birthday", File = new AddFileResult { LocalPath = "/saved/600_n.mp4" } };
+            Assert.Equal("Birthday", _mapper.Map<CaSocialFile>(video).Name);
         }
     }
 }
