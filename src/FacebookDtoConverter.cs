@@ -526,8 +526,8 @@ namespace EvraTro.DataSource.FacebookDS
                     new ParticipantDto
                     {
                         Name = post.FromName,
-                        Id = post.From.Id,
-                        IsExtractedPerson = _extractedMembers.Contains(post.From.Id),
+                        Id = post.From?.Id,
+                        IsExtractedPerson = _extractedMembers.Contains(post.From?.Id),
                         Role = RoleType.Author
                     }
                 }

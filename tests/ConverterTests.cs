@@ -42,6 +42,17 @@ namespace FacebookDS.Tests
         }
 
         [Fact]
+        public void PostWithNoAuthorStillGivesItsFile()
+        {
+            var post = new Post { Id = "200_301" };
+            post.Attachments.Add(new FbAttachment { AddFileResult = new AddFileResult { LocalPath = "/saved/a.jpg", FileName = "a.jpg", Extention = ".jpg" } });
+
+            var file = Assert.IsType<FileDto>(_converter.ConvertPost(post, _host)[1]);
+
+            Assert.Equal(RoleType.Author, file.Participants.Single().Role);
+        }
+
+        [Fact]
         public void EventKeepsEachInviteesFirstStatusAndNeedsNoBigPicture()
         {
             var facebookEvent = new FacebookEvent { Id = "700", Name = "Picnic" };
