@@ -20,10 +20,6 @@ using EvraTro.SDK.Interfaces;
 
 namespace EvraTro.DataSource.FacebookDS
 {
-    using System.Collections.Generic;
-
-    using EvraTro.DataSource.FacebookDS.DataObjects;
-
     /// <summary>
     /// Shared extraction flow: Start prepares state and calls StartInternal, and derived processors
     /// add friends, files and elements through the helpers here.

@@ -11,7 +11,6 @@ using EvraTro.DataSource.SdkCommon.Helpers;
 using EvraTro.SDK.DTO;
 using EvraTro.SDK.Enums;
 using EvraTro.SDK.Interfaces;
-using EvraTro.Utils;
 
 namespace EvraTro.DataSource.FacebookDS
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using AutoMapper;
 using CloudAnalyzer.Models;
 using CloudAnalyzer.Models.Models;
-using Zalvetor.Logger;
 using EvraTro.DataSource.FacebookDS.DataObjects;
 using EvraTro.DataSources.Mapper.Infrastructure;
 using EvraTro.SDK.DTO;

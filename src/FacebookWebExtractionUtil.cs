@@ -10,7 +10,6 @@ using EvraTro.DataSource.FacebookDS.Helpers;
 using EvraTro.SDK.DTO;
 using EvraTro.SDK.Enums;
 using EvraTro.SDK.Interfaces;
-using Newtonsoft.Json.Linq;
 using Zalvetor.Logger;
 
 namespace EvraTro.DataSource.FacebookDS

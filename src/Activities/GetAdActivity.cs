@@ -25,9 +25,9 @@ namespace EvraTro.DataSource.FacebookDS.Activities
         /// sends an empty quoted value.
         /// </summary>
         private readonly string cursor;
-        private Zalvetor.Logger.ILogger _logger;
+        private ILogger _logger;
 
-        public GetAdActivity(ISdkAuthenticatorProcessor authenticator, Zalvetor.Logger.ILogger logger, string cursor = "")
+        public GetAdActivity(ISdkAuthenticatorProcessor authenticator, ILogger logger, string cursor = "")
         {
             _authenticator = authenticator;
             _logger = logger;
@@ -111,7 +111,7 @@ namespace EvraTro.DataSource.FacebookDS.Activities
         /// a sponsored post. AdLink is set only when a cursor and "is_sponsored" both appear, and a
         /// top_level_post_id follows the marker.
         /// </summary>
-        public AdResult Extract(String responseAsString)
+        public AdResult Extract(string responseAsString)
         {
             // Captures the text between "end_cursor":[ and the next "]. Any run of one or more
             // quotes after the bracket is skipped, so for end_cursor":[""abc"] group 1 is abc.
