@@ -8,7 +8,7 @@ namespace EvraTro.DataSource.FacebookDS
     using EvraTro.Utils;
 
     /// <summary>
-    /// Class to Retriece Activity Log Subject from Facebook Api
+    /// Class to Retrieve Activity Log Subject from Facebook Api
     /// Skip related subjects like : pages, categories and etc
     /// </summary>
     public class FacebookActivityLogSubjectRetreiver

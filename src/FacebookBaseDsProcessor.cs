@@ -368,7 +368,7 @@ namespace EvraTro.DataSource.FacebookDS
 
             // De-duplication keys on id plus type name, so elements of different types that share
             // an id are all accepted; elements with no id are dropped.
-            if (string.IsNullOrEmpty(element.Id) || this.IdExists(element.Id + element.GetType()?.ToString()))
+            if (string.IsNullOrEmpty(element.Id) || this.IdExists(element.Id + element.GetType().ToString()))
             {
                 return;
             }

@@ -396,8 +396,7 @@ namespace EvraTro.DataSource.FacebookDS
             // Tagged must be non-null here. Unlike comments, posts have no null check for it.
             foreach (var tagger in post.Tagged)
             {
-                postElement.ExtraData.Add(new ContentElement { Id = tagger.Id, ContentType = ContentType.Person, Text = tagger
-                    .Name });
+                postElement.ExtraData.Add(new ContentElement { Id = tagger.Id, ContentType = ContentType.Person, Text = tagger.Name });
             }
             return postElement;
         }
@@ -670,7 +669,7 @@ namespace EvraTro.DataSource.FacebookDS
                     new ParticipantDto
                     {
                         Name = message.From.Name,
-                        Id = Convert.ToString(message.From.Id),
+                        Id = message.From.Id,
                         IsExtractedPerson = false,
                         Role = RoleType.Author
                     }
@@ -760,8 +759,7 @@ namespace EvraTro.DataSource.FacebookDS
                 // exactly one author participant.
                 if (dto.Participants.Count == 0 || fromParticipant == null)
                 {
-                    var senderMemberId = Convert.ToString(msg.From.Id);
-                    dto.Participants.Add(new ParticipantDto { Id = senderMemberId, Name = msg.From.Name, Role = RoleType.Author, IsExtractedPerson = true });
+                    dto.Participants.Add(new ParticipantDto { Id = msg.From.Id, Name = msg.From.Name, Role = RoleType.Author, IsExtractedPerson = true });
                 }
                 // Plain messages are those whose category is Undefined. Any other category is
                 // tagged outgoing when the sender id was registered through AddExtractedMemberId

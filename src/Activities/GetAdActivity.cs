@@ -102,8 +102,7 @@ namespace EvraTro.DataSource.FacebookDS.Activities
             // .Result blocks the calling thread until the request completes. The cast assumes the
             // authenticator returns the content as a string and throws InvalidCastException
             // otherwise.
-            var responseAsString = (string)resultTask.Result.Content;
-            return responseAsString;
+            return (string)resultTask.Result.Content;
         }
 
         /// <summary>

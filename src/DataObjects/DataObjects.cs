@@ -120,7 +120,6 @@ namespace EvraTro.DataSource.FacebookDS.DataObjects
             ImageUrl = string.Empty;
             FriendEmail = string.Empty;
             FriendGender = string.Empty;
-            FriendLocation = null;
             FriendDescription = string.Empty;
         }
     }
