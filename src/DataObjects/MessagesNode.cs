@@ -29,7 +29,7 @@ namespace EvraTro.DataSource.FacebookDS.DataObjects
         [JsonProperty("snippet")]
         public string Snippet { get; set; }
         [JsonProperty("extensible_attachment")]
-        public FluffyExtensibleAttachment ExtensibleAttachment { get; set; }
+        public ExtensibleAttachment ExtensibleAttachment { get; set; }
         [JsonProperty("sticker")]
         public Sticker Sticker { get; set; }
         /// <summary>
@@ -39,7 +39,7 @@ namespace EvraTro.DataSource.FacebookDS.DataObjects
         public List<BlobAttachment> BlobAttachments { get; set; }
     }
 
-    public class FluffyExtensibleAttachment
+    public class ExtensibleAttachment
     {
         [JsonProperty("legacy_attachment_id")]
         public string LegacyAttachmentId { get; set; }
