@@ -228,7 +228,7 @@ namespace EvraTro.DataSource.FacebookDS
         private IEnumerable<FileDto> ConvertPostDtoFiles(Post post, EventDto postElement, ISdkServerProcessor serverProcessor)
             => post.Attachments.Select(att => ConvertFileFromPost(att.AddFileResult, post, postElement, serverProcessor));
 
-        private static CategoryType PostToCatagoryType(PostType type)
+        private static CategoryType PostToCategoryType(PostType type)
         {
             if (type == PostType.Video) return CategoryType.Videos;
             return CategoryType.Photos;

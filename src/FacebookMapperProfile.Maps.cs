@@ -125,7 +125,7 @@ namespace EvraTro.DataSource.FacebookDS
                 .ForMember(e => e.Gender, cfg => cfg.MapFrom(c => c.FriendGender))
                 .ForMember(e => e.Emails, cfg => cfg.MapFrom(c => c.FriendEmail))
                 .ForMember(e => e.Addresses, cfg => cfg.MapFrom<IntermediateMappingResolver<FacebookFriend, CaContact, FacebookFriend, CaAddress, IEnumerable<CaAddress>>, FacebookFriend>(src => src))
-                .ForMember(e => e.Relation, cfg => cfg.MapFrom(dest => CaRelation.Friend))
+                .ForMember(e => e.Relation, cfg => cfg.MapFrom(c => CaRelation.Friend))
                 .ForMember(e => e.ProfilePictures, cfg => cfg.MapFrom<IntermediateMappingResolver<FacebookFriend, CaContact, FacebookFriend, CaFileInfo, IEnumerable<CaFileInfo>>, FacebookFriend>(src => src))
                 .ForMember(e => e.ActivityType, opt => opt.Ignore());
 
